@@ -1,0 +1,11 @@
+using EvroLor.UserManagement;
+
+namespace EvroLor.Common
+{
+    public abstract class AbstractOrgUnitsVM : OrganisationalUnit
+    {
+        protected AbstractOrgUnitsVM()
+        {
+        }
+    }
+}
