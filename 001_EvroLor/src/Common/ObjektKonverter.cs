@@ -18,7 +18,7 @@ namespace EvroLor.Common
         {
             User utUser = new User(umUser.ID, umUser.SurName, umUser.FirstName);
 
-            if (umUser.OrgUnit != null && umUser.OrgUnit.Name == String.Empty)
+            if (umUser.OrgUnit != null && umUser.OrgUnit.Name != String.Empty)
             {
                 OrganisationalUnit orghg = new Evrolor.Zeiterfassung.Data.OrganisationalUnit();
                 orghg.ID = umUser.OrgUnit.ID;

@@ -1,5 +1,4 @@
 using EvroLor.Utils;
-using AbsenceManagement;
 using log4net;
 using System;
 using System.Collections.Generic;
