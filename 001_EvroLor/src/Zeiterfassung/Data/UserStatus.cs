@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Evrolor.Common;
 using Evrolor.Common.Core;
-using Evrolor.Zeiterfassung.Commons.Core;
 
 
 namespace Evrolor.Zeiterfassung.Data

@@ -1,0 +1,6 @@
+namespace Evrolor.Common.Core.Zeiterfassung.Berichte
+{
+    public enum BerichtTyp
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Evrolor.Common.Core
+{
+    public enum ZeitprofilStatus
+    {
+    }
+}

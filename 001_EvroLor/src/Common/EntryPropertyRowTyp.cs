@@ -1,0 +1,7 @@
+namespace Evrolor.Common
+{
+    public enum EntryPropertyRowTyp
+    {
+        HeadingRow
+    }
+}

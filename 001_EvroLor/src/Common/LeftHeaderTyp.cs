@@ -1,0 +1,9 @@
+namespace Evrolor.Common
+{
+    public enum LeftHeaderTyp
+    {
+        ABTEILUNG,
+        MITARBEITER,
+        DATELIST
+    }
+}
