@@ -32,7 +32,7 @@ namespace Evrolor.Common.Core.Zeiterfassung
             sb.Append("<row>");
 
             sb.Append("<columns>");
-            for(int i=0; i<((Names.Length-1)); i++)
+            for(int i=0; i<Names.Length; i++)
             {
                 sb.Append("<column>");
 
