@@ -19,7 +19,7 @@ namespace UM4WebModul.Controllers
       if (Session["_mgr"] != null)
         return RedirectToAction("Index", "Application");
       else
-        ViewBag.Message = UM4WebModul.Resources.Resource.TXT_DB_CONNECTION_ERROR;
+        ViewBag.Message = Resources.Resource.TXT_DB_CONNECTION_ERROR;
 
       return View();
     }

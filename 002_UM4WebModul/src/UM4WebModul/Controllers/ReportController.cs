@@ -4,16 +4,10 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using log4net;
-using System.Data.Entity;
 using EvroLor.UserManagement;
 using EvroLor.AbsenceManagement;
-using EvroLor.Absence.Data;
 using EvroLor.Utils;
-using UM4WebModul.Helper;
-using UM4WebModul.Mail;
 using Resources;
-using APs.Evrolor.UmAdminWeb.Common.Resource;
-using APs.Evrolor.UmAdminWeb.Common;
 using System.Globalization;
 
 namespace UM4WebModul.Controllers

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="UM4WebModul.MvcApplication" Language="C#" %>
