@@ -87,4 +87,9 @@ if ! alive "$RUN/nginx.pid"; then
   "$NGINX" -p "$RUN/" -e "$RUN/nginx-error.log" -c "$RUN/nginx.conf"
 fi
 
+for _ in $(seq 60); do
+  (exec 3<>"/dev/tcp/127.0.0.1/$FCGI_PORT") 2>/dev/null && break
+  alive "$RUN/fastcgi.pid" || { cat "$RUN/fastcgi.log" >&2; exit 1; }
+  sleep 0.5
+done
 echo "UM4 web module: http://127.0.0.1:$PORT/  (server log: $RUN/fastcgi.log)"

@@ -150,8 +150,8 @@ namespace EvroLor.AbsenceManagement
         #region Benutzer
 
         /// <summary>
-        /// Benutzer nach der Bedingung; auf Wunsch mit Arbeitstagen (ohne gespeicherte Montag bis Freitag
-        /// 8 h), Feiertagsregion mit ihren Tagen zwischen from und to, Rechten und Standardvertreter.
+        /// Benutzer nach der Bedingung mit ihrer Feiertagsregion; auf Wunsch mit Arbeitstagen (ohne gespeicherte
+        /// Montag bis Freitag 8 h), den Tagen der Region zwischen from und to, Rechten und Standardvertreter.
         /// </summary>
         private List<AbsenceUser> LoadUsers(string where, object[] args, bool workDays, bool holidays, DateTime from, DateTime to, bool authorisations, bool deputy)
         {
@@ -172,10 +172,9 @@ namespace EvroLor.AbsenceManagement
                     Memo = r.IsDBNull(13) ? null : r.GetString(13)
                 }, args);
 
-            List<Datelist> regions = holidays ? GetHolidays().GetAllDateListsRecursive() : null;
-            int defaultRegion = 0;
-            if (holidays)
-                int.TryParse(GetGlobalParameter("DEFAULT_EMPLOYEE_REGION"), out defaultRegion);
+            List<Datelist> regions = GetHolidays().GetAllDateListsRecursive();
+            int defaultRegion;
+            int.TryParse(GetGlobalParameter("DEFAULT_EMPLOYEE_REGION"), out defaultRegion);
             foreach (AbsenceUser user in users)
             {
                 if (workDays)
@@ -185,15 +184,13 @@ namespace EvroLor.AbsenceManagement
                         for (WorkWeekDay day = WorkWeekDay.Monday; day <= WorkWeekDay.Friday; day++)
                             user.WorkDays.Add(new WorkDay(day, 8));
                 }
-                if (holidays)
+                int regionId = user.DefaultHolidayDateList.DateListID > 0 ? user.DefaultHolidayDateList.DateListID : defaultRegion;
+                Datelist region = regions.Find(l => l.DateListID == regionId);
+                if (region != null)
                 {
-                    int regionId = user.DefaultHolidayDateList.DateListID > 0 ? user.DefaultHolidayDateList.DateListID : defaultRegion;
-                    Datelist region = regions.Find(l => l.DateListID == regionId);
-                    if (region != null)
-                    {
-                        user.DefaultHolidayDateList = region;
+                    user.DefaultHolidayDateList = region;
+                    if (holidays)
                         user.ActualRegionHolidays = region.GetAllDates().Where(d => d.Date >= from.Date && d.Date <= to).ToList();
-                    }
                 }
                 if (authorisations)
                     user.Authorisations = db.Query("SELECT authorisation FROM user_authorisation WHERE user_id = $1", r => r.GetString(0), user.ID);
