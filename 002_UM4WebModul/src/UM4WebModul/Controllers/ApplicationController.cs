@@ -152,7 +152,7 @@ namespace UM4WebModul.Controllers
                         {
                             var messageList = (List<ActionMessageEX>)TempData["MessageList"];
                             var approval = false;
-                            var createApplAllowed = true;
+                            var createApplAllowed = false;
                             foreach (var message in messageList)
                             {
                                 if (message.ActionType == AType.Message &&
