@@ -83,7 +83,7 @@ namespace EvroLor.Tests
         public void SavedConnectionComesBackFromConnectionsAndFile()
         {
             Assert.StartsWith(dir, SavedConnections.ConnectionStringLocation.FullName);
-            Assert.Empty(SavedConnections.Connections);
+            Assert.False(SavedConnections.ConnectionStringLocation.Exists);
 
             SavedConnections.SaveConnectionInDefaultLocation(new DBConnection { Name = "Zentrale", ConnectionString = "Host=alt" });
             SavedConnections.SaveConnectionInDefaultLocation(new DBConnection { Name = "Zentrale", ConnectionString = "Host=db;Password=pw" });
@@ -257,6 +257,7 @@ namespace EvroLor.Tests
             Assert.Equal("1:30", new TimeSpan(1, 29, 30).ToHourMinuteString());
             Assert.Equal("26:05", new TimeSpan(1, 2, 5, 0).ToHourMinuteString());
             Assert.Equal("-1:30", TimeSpan.FromMinutes(-90).ToHourMinuteString());
+            Assert.Equal("-0:30", TimeSpan.FromMinutes(-30).ToHourMinuteString());
 
             Assert.Equal("+0:00", TimeSpan.Zero.ToSignedHourMinuteString());
             Assert.Equal("+2:05", new TimeSpan(2, 4, 30).ToSignedHourMinuteString());
@@ -359,7 +360,7 @@ namespace EvroLor.Tests
             RegistryUtil.AddToAutostart("/opt/neu.exe", name);
             Assert.Equal("\"/opt/neu.exe\"", Registry.CurrentUser.OpenSubKey(Run).GetValue(name));
 
-            RegistryUtil.DeleteAutostartKey(name);
+            Assert.True(RegistryUtil.DeleteAutostartKey(name));
             Assert.False(RegistryUtil.HasValue(name));
             Assert.ThrowsAny<ArgumentException>(() => RegistryUtil.DeleteAutostartKey(name));
         }

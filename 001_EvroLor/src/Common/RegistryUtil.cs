@@ -82,6 +82,7 @@ namespace Evrolor.Common
                 RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART, true);
 
                 registry.DeleteValue(EntryValue);
+                deleted = true;
             }
             catch (Exception)
             {

@@ -101,7 +101,8 @@ namespace EvroLor.Common.CrossApplicationSettings
         {
 
             // The connection name is the file name, so saving the same name again overwrites the
-            // earlier file.
+            // earlier file. Create makes the folder on a first run, as in Connections.
+            ConnectionStringLocation.Create();
             SaveConnection(conn, Path.Combine(ConnectionStringLocation.FullName, conn.Name + ".xml"));
 
         }
