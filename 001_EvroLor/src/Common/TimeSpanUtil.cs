@@ -188,10 +188,9 @@ namespace Evrolor.Common
 
     public static string ToHourMinuteString(this TimeSpan timeSpan) {
       // Rounding to whole minutes first means 1:29:30 shows as "1:30" and not "1:29". Hours are
-      // truncated toward zero and not padded, and positive values carry no sign; negative ones
-      // always do, so minus 30 minutes gives "-0:30".
-      TimeSpan rounded = timeSpan.RoundMinutes();
-      return (rounded < TimeSpan.Zero ? "-" : "") + Math.Abs(Math.Truncate(rounded.TotalHours)) + ":" + Math.Abs(rounded.Minutes).ToString("00");
+      // truncated toward zero and not padded. It is ToSignedHourMinuteString without the plus, so
+      // negative values keep their sign: minus 30 minutes gives "-0:30".
+      return timeSpan.ToSignedHourMinuteString().TrimStart('+');
     }
 
     public static string ToSignedHourMinuteString(this TimeSpan timeSpan) {
