@@ -5,8 +5,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Runtime.Serialization;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using EvroLor.Common;
@@ -62,6 +64,21 @@ namespace EvroLor.Tests
         {
             Assert.Equal("ddaf35a193617abacc417349ae20413112e6fa4e89a97ea20a9eeee64b55d39a2192992a274fc1a836ba3c23a3feebbd454d4423643ce80e2a9ac94fa54ca49f",
                 Cryptor.HashSHA512("abc"));
+        }
+
+        // Self-signed for CN=db.example (openssl req -x509 -newkey rsa:1024 -days 36500).
+        const string SelfSigned = "MIICCDCCAXGgAwIBAgIUCNu2lFEnJDwMH9rvm8GSU8HSFGcwDQYJKoZIhvcNAQELBQAwFTETMBEGA1UEAwwKZGIuZXhhbXBsZTAgFw0yNjEyMTMxNDA5MDJaGA8yMTI2MTExOTE0MDkwMlowFTETMBEGA1UEAwwKZGIuZXhhbXBsZTCBnzANBgkqhkiG9w0BAQEFAAOBjQAwgYkCgYEAwJUfrlGrjMz5PTSNa/n2gl4XPz51lIiO6VimcklfBfsWRKSoktmJRbIQ+cQji+6ZyLlVwLJ1F0OrFqeMVaXZDS88RY/JR5mqtP/LvJNog3kp66fJgUGkGb79nN0AjPzJNvYb2NiVMPsU0YSN2DKf5FoRm+wsZpmskykyGE3JUKMCAwEAAaNTMFEwHQYDVR0OBBYEFPeQHN3r83IuCMrgpKIlRUqzSuAbMB8GA1UdIwQYMBaAFPeQHN3r83IuCMrgpKIlRUqzSuAbMA8GA1UdEwEB/wQFMAMBAf8wDQYJKoZIhvcNAQELBQADgYEALvVBJIIhP+Z05DpuH7ReIP5pebWaCVGLRqPca6FXPDkXm+3VZQ8vc3+YfOuPvuqA8BN7V1CW7MUOkm7zgLN+k4Z/kOYF9BmdicH6M07+dwqcuBfvIv3+oE36YmnKR/q3Iyh2DkrYCLbhH3wWiHNSDCEcWkvUcaLhOyM5GOvw2Hs=";
+
+        [Fact]
+        public void CertificateCheckRefusesSelfSignedAndMismatchedCertificates()
+        {
+            var cert = new X509Certificate2(Convert.FromBase64String(SelfSigned));
+            var chain = new X509Chain();
+            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+            Assert.False(chain.Build(cert));
+            Assert.False(Cryptor.CertificateValidationCallBack(null, cert, chain, SslPolicyErrors.RemoteCertificateChainErrors));
+            Assert.False(Cryptor.CertificateValidationCallBack(null, cert, null, SslPolicyErrors.RemoteCertificateChainErrors | SslPolicyErrors.RemoteCertificateNameMismatch));
+            Assert.True(Cryptor.CertificateValidationCallBack(null, cert, chain, SslPolicyErrors.None));
         }
     }
 
@@ -182,6 +199,11 @@ namespace EvroLor.Tests
             var back = SerializationUtil.DeserializeFromXML<Antrag>(xml);
             Assert.Equal("Müller <GmbH>", back.Name);
             Assert.Equal(2.5m, back.Tage);
+
+            var manuell = SerializationUtil.DeserializeFromXML<ManuellLoginAkkreditiv>(SerializationUtil.SerializeAsXML(new ManuellLoginAkkreditiv { Name = "anna", Passwort = "pw" }));
+            Assert.Equal(("anna", "pw"), (manuell.Name, manuell.Passwort));
+            var direkt = SerializationUtil.DeserializeFromXML<DirektLoginAkkreditiv>(SerializationUtil.SerializeAsXML(new DirektLoginAkkreditiv { ID = 7, Passwort = "pw" }));
+            Assert.Equal((7UL, "pw"), (direkt.ID, direkt.Passwort));
         }
 
         [Fact]

@@ -307,6 +307,10 @@ namespace EvroLor.Tests
             Assert.Equal(When, day.LinkedDate);
             Assert.Equal(201, day.DBFlags);
             Assert.Null(day.DBID); // a day link carries no user
+
+            var user = MessageLinkedObject.ForDBData((int)MessageLinkedObjectType.User, 8, null, null);
+            Assert.Equal(MessageLinkedObjectType.User, user.Type);
+            Assert.Equal(8, user.DBID);
         }
 
         [Theory]
@@ -320,6 +324,17 @@ namespace EvroLor.Tests
             var o = MessageLinkedObject.ForDBData((int)type, id, withDate ? When : (DateTimeOffset?)null, flags);
             Assert.Equal(MessageLinkedObjectType.None, o.Type);
             Assert.Null(o.DBID);
+        }
+
+        [Fact]
+        public void MessageIsReadFromDataContractXml()
+        {
+            var message = SerializationUtil.DeserializeFromXML<TimeTableMessage>(
+                "<TimeTableMessage xmlns=\"http://schemas.datacontract.org/2004/07/Evrolor.Zeiterfassung.Data\" xmlns:s=\"http://schemas.datacontract.org/2004/07/System\">" +
+                "<ID>3</ID><IsSent>false</IsSent><SentDate><s:DateTime>2024-03-05T00:00:00Z</s:DateTime><s:OffsetMinutes>0</s:OffsetMinutes></SentDate></TimeTableMessage>");
+            Assert.Equal(3, message.ID);
+            Assert.Equal(When, message.SentDate);
+            Assert.True(message.IsSent); // follows the date, not the data
         }
 
         [Fact]

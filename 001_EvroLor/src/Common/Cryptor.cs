@@ -46,8 +46,9 @@ namespace EvroLor.Common
                         if ((certificate.Subject == certificate.Issuer) &&
                            (status.Status == X509ChainStatusFlags.UntrustedRoot))
                         {
-                            // Self-signed certificates with an untrusted root are valid. 
-                            continue;
+                            // Self-signed certificates with an untrusted root are invalid: anyone
+                            // can make one for any subject.
+                            return false;
                         }
                         else
                         {
@@ -61,10 +62,9 @@ namespace EvroLor.Common
                     }
                 }
 
-                // When processing reaches this line, the only errors in the certificate chain are 
-                // untrusted root errors for self-signed certificates. These certificates are accepted,
-                // so return true.
-                return true;
+                // When processing reaches this line, the chain errors could not be looked at, so the
+                // certificate is not accepted either.
+                return false;
             }
             else
             {

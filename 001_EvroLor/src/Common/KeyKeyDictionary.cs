@@ -107,7 +107,8 @@ namespace Evrolor.Common
 
         /// <summary>
         /// Replaces _list with a new sorted list. Ties keep insertion order because OrderBy is
-        /// stable, and an unlisted property leaves the order unchanged.
+        /// stable, and an unlisted property leaves the order unchanged. Value orders by the cells'
+        /// InternalString.
         /// </summary>
         public void Sort(KeyKeyDictionaryPropertys sortProperty, ListSortDirection sortDirection = System.ComponentModel.ListSortDirection.Ascending)
         {
@@ -128,9 +129,9 @@ namespace Evrolor.Common
                     break;
                 case KeyKeyDictionaryPropertys.Value:
                     if (sortDirection == System.ComponentModel.ListSortDirection.Ascending)
-                        _list = _list.OrderBy(o => o.Value).ToList();
+                        _list = _list.OrderBy(o => o.Value?.InternalString).ToList();
                     else
-                        _list = _list.OrderByDescending(o => o.Value).ToList();
+                        _list = _list.OrderByDescending(o => o.Value?.InternalString).ToList();
                     break;
                 default:
                     break;

@@ -19,11 +19,11 @@ namespace Evrolor.Common
     }
 
     ///<summary>
-    /// Gibt die erste IPv4-Adresse des Rechners als Zahl zurück
+    /// Gibt die erste IPv4-Adresse des Rechners als Zahl zurück, 0 wenn er keine hat
     /// </summary>
     public static long IPData()
     {
-      var _iPAddress = Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(ip => ip.AddressFamily == AddressFamily.InterNetwork).Address;
+      var _iPAddress = Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(ip => ip.AddressFamily == AddressFamily.InterNetwork)?.Address ?? 0;
       return _iPAddress;
     }
   }

@@ -321,7 +321,7 @@ namespace EvroLor.Common
                 if (this.checkBoxIsVisibility != value)
                 {
                     this.checkBoxIsVisibility = value;
-                    this.NotifyPropertyChanged("checkBoxIsVisibility");
+                    this.NotifyPropertyChanged("CheckBoxIsVisibility");
                 }
             }
         }
@@ -613,7 +613,7 @@ namespace EvroLor.Common
             {                
                 foreach (OrgUnitVM child in unitVM.vmOrgUnits)
                 {
-                    if (child.UnitName.Contains(name))
+                    if (child.UnitName != null && child.UnitName.Contains(name))
                     {
                         foundedUnit = child;
                         break;

@@ -41,9 +41,9 @@ namespace Evrolor.Common
     {
       String psw6432Node = "";
       var os = Environment.OSVersion;
-      // Returns "Wow6432Node" only when Major is 6 and MajorRevision is 1, and an empty string
+      // Returns "Wow6432Node" only when Major is 6 and Minor is 1 (Windows 7), and an empty string
       // otherwise. The result goes between SOFTWARE and the vendor key in the lookups below.
-      if (os.Version.Major == 6 &&  os.Version.MajorRevision == 1)
+      if (os.Version.Major == 6 &&  os.Version.Minor == 1)
       {
         psw6432Node = "Wow6432Node";
       }
@@ -84,8 +84,8 @@ namespace Evrolor.Common
       string version = "0.0";
       try
       {
-        RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine);
-        RegistryKey key = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor UrlaubsManager 4");
+        using RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine);
+        using RegistryKey key = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor UrlaubsManager 4");
         version = key.GetValue("Version").ToString();
       }
       catch (Exception e)
@@ -100,10 +100,10 @@ namespace Evrolor.Common
     {
       try
       {
-        RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine); ;
+        using RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine); ;
         // This path is under Evrolor\Warenwirtschaft, not under EvroLor Solutions. On failure the
         // method returns null.
-        RegistryKey keyWWS = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\Evrolor\Warenwirtschaft");
+        using RegistryKey keyWWS = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\Evrolor\Warenwirtschaft");
         return keyWWS.GetValue("Path").ToString();
       }
       catch (Exception e)
@@ -117,8 +117,8 @@ namespace Evrolor.Common
     public static String getUM4StartPath()
     {
       // There is no catch here, so a missing key or Path value throws to the caller.
-      RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine);
-      RegistryKey key = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor UrlaubsManager 4");
+      using RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine);
+      using RegistryKey key = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor UrlaubsManager 4");
       return key.GetValue("Path").ToString();
   }
 
@@ -126,8 +126,8 @@ namespace Evrolor.Common
     {
       try
       {
-        RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine); ;
-        RegistryKey keyWWS = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor Zeiterfassung");
+        using RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine); ;
+        using RegistryKey keyWWS = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor Zeiterfassung");
         return keyWWS.GetValue("Path").ToString();
       }
       catch (Exception e)

@@ -44,7 +44,7 @@ namespace Evrolor.Common
         {
             try
             {
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART, true);
+                using RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART, true);
 
                 // registry.Name is the full path including the hive, which is the form
                 // Registry.GetValue expects.
@@ -79,7 +79,7 @@ namespace Evrolor.Common
 
             try
             {
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART, true);
+                using RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART, true);
 
                 registry.DeleteValue(EntryValue);
                 deleted = true;
@@ -101,7 +101,7 @@ namespace Evrolor.Common
 
             try
             {
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART);
+                using RegistryKey registry = Registry.CurrentUser.OpenSubKey(SUBKEY_AUTOSTART);
 
                 if (Microsoft.Win32.Registry.GetValue(registry.Name, EntryValue, null) != null)
                 {

@@ -131,7 +131,7 @@ namespace EvroLor.Common
             try
             {
 
-                XmlTextReader xmlreader = new XmlTextReader(updatefile);
+                using XmlTextReader xmlreader = new XmlTextReader(updatefile);
                 xmlreader.DtdProcessing = DtdProcessing.Ignore;
 
                 while (xmlreader.Read())
@@ -182,7 +182,8 @@ namespace EvroLor.Common
 
         public Boolean CompareVersions()
         {
-            // A missing local or server version counts as no update.
+            // A missing local or server version, or a server version that is no version number,
+            // counts as no update.
             if (productversion == null || updateversion == null)
                 return false;
             else
@@ -191,9 +192,9 @@ namespace EvroLor.Common
                 bool bresult = false;
 
                 Version v1 = new Version(productversion);
-                Version v2 = new Version(updateversion);
+                Version v2;
 
-                if (v2 > v1)
+                if (Version.TryParse(updateversion, out v2) && v2 > v1)
                 {
                     bresult = true;
                 }

@@ -32,7 +32,8 @@ namespace Evrolor.Common
             try
             {
                 XmlReaderSettings settings = new XmlReaderSettings();
-                settings.Schemas.Add(null, XmlReader.Create(XsdUri));
+                using (XmlReader xsd = XmlReader.Create(XsdUri))
+                    settings.Schemas.Add(null, xsd);
                 settings.ValidationType = ValidationType.Schema;
 
                 XmlDocument doc = new XmlDocument();

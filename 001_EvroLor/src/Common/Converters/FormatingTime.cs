@@ -17,18 +17,19 @@ namespace EvroLor.Common.Converters
             // InvalidCastException.
             double d_hours = (double)value;
 
-            double i_fraction = d_hours - Math.Truncate(d_hours);
+            double i_fraction = Math.Abs(d_hours - Math.Truncate(d_hours));
 
             int i_frac_minutes = (int)Math.Round(60 * i_fraction);
 
-            // Rounding can give 60 minutes: 1.999 h gives 2:00 instead of 1:60.
+            // Rounding can give 60 minutes: 1.999 h gives 2:00 instead of 1:60, -1.999 h gives -2:00.
             if (i_frac_minutes == 60)
             {
-                d_hours = Math.Truncate(d_hours) + 1;
+                d_hours = Math.Truncate(d_hours) + Math.Sign(d_hours);
                 i_frac_minutes = 0;
             }
             
-            string s_hours_minutes = Math.Truncate(d_hours).ToString() + ":" + i_frac_minutes.ToString("00");
+            // The sign goes before the hours only, so -1.5 h gives -1:30 and -0.5 h gives -0:30.
+            string s_hours_minutes = (d_hours < 0 ? "-" : "") + Math.Abs(Math.Truncate(d_hours)).ToString() + ":" + i_frac_minutes.ToString("00");
 
             return s_hours_minutes;
         }

@@ -11,8 +11,10 @@ namespace EvroLor.Common.Core
     public class DirektLoginAkkreditiv
     {
 
+        [DataMember]
         public UInt64 ID { get; set; }
 
+        [DataMember]
         public string Passwort { get; set; }
 
     }

@@ -10,8 +10,10 @@ namespace EvroLor.Common.Core
     [Serializable]
     public class ManuellLoginAkkreditiv
     {
+        [DataMember]
         public string Name { get; set; }
  
+        [DataMember]
         public string Passwort { get; set; }
    }
 }

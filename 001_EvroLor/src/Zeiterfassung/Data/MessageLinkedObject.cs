@@ -116,6 +116,11 @@ namespace Evrolor.Zeiterfassung.Data
             {
                 case MessageLinkedObjectType.None:
                     return Empty();
+                case MessageLinkedObjectType.User:
+                    if (dbID != null)
+                        return new MessageLinkedObject { Type = MessageLinkedObjectType.User, UserID = dbID };
+                    else
+                        return Empty();
                 case MessageLinkedObjectType.StampAction:
                     if (dbID != null)
                         return ForAction(dbID.Value);

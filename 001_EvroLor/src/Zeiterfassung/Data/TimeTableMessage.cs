@@ -32,25 +32,26 @@ namespace Evrolor.Zeiterfassung.Data
         public DateTimeOffset CreationDate { get; set; }
         
         /// <summary>
-        /// Read-only members marked DataMember are serialized but cannot be set from the data.
+        /// The Is* members are serialized; their empty private setters, which the serializer needs,
+        /// ignore the data, so a flag read back still follows its date.
         /// </summary>
         [DataMember]
-        public bool IsSent { get { return SentDate != null; } }
+        public bool IsSent { get { return SentDate != null; } private set { } }
         [DataMember]
         public DateTimeOffset? SentDate { get; set; }
 
         [DataMember]
-        public bool IsRead { get { return ReadDate != null; } }
+        public bool IsRead { get { return ReadDate != null; } private set { } }
         [DataMember]
         public DateTimeOffset? ReadDate { get; set; }
 
         [DataMember]
-        public bool IsActedOn { get { return ActedOnDate != null; } }
+        public bool IsActedOn { get { return ActedOnDate != null; } private set { } }
         [DataMember]
         public DateTimeOffset? ActedOnDate { get; set; }
 
         [DataMember]
-        public bool IsObsolete { get { return ObsoletionDate != null; } }
+        public bool IsObsolete { get { return ObsoletionDate != null; } private set { } }
         [DataMember]
         public DateTimeOffset? ObsoletionDate { get; set; }
     }
