@@ -70,6 +70,14 @@ namespace UM4WebModul.Tests
             Assert.Equal("Anna", page.ViewData["Info_userName"]);
             Assert.Equal("Vertrieb", page.ViewData["Info_userOrgUnit"]);
             Assert.Equal("-", page.ViewData["Info_overtimeInHours"]);
+            Assert.Null(page.ViewData["Info_vacationNotes"]);
+
+            // the public part of the memo, as text with its links
+            Sql("UPDATE app_user SET memo = '<PUBLIC>Urlaub<BR><URL>https://a.example/?b=1&c=2</URL> <URL>javascript:alert(1)</URL> & <script>alert(2)</script></PUBLIC>' WHERE id = 2");
+            page = Page<ApplicationController>(As("anna"));
+            page.Index();
+            Assert.Equal("Urlaub<br/><a href=\"https://a.example/?b=1&amp;c=2\" target=\"_blank\">https://a.example/?b=1&amp;c=2</a> javascript:alert(1) &amp; &lt;script&gt;alert(2)",
+                page.ViewData["Info_vacationNotes"]);
 
             // chef administers the unit: he may choose the applicant
             page = Page<ApplicationController>(As("chef"));

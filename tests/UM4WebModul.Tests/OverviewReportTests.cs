@@ -45,6 +45,8 @@ namespace UM4WebModul.Tests
             // 29.12.2025 is in week 53 of 2025; week 1 of 2026 starts on that same Monday, so week 2 follows
             Assert.Equal(new DateTime(2026, 1, 5), Post(mgr, new DateTime(2025, 12, 29), "btnWeekNext"));
             Assert.Equal(new DateTime(2025, 12, 22), Post(mgr, new DateTime(2026, 1, 1), "btnWeekBack"));
+            // 2040 has a week 54 (31.12.2040 to 6.1.2041)
+            Assert.Equal(new DateTime(2040, 12, 31), Post(mgr, new DateTime(2040, 12, 24), "btnWeekNext"));
         }
 
         [Fact]
@@ -67,6 +69,9 @@ namespace UM4WebModul.Tests
             Assert.Null(session["_myError"]);
             Assert.Equal(limit, Post(mgr, limit, "btnMonthBack", session));
             Assert.Equal(Res("MSG_RUECKBLICKGRENZE_ERREICHT"), session["_myError"]);
+
+            // no manager in the session (its connection failed): back to the start page
+            AssertRedirect(Page<OverviewController>(null).Index(Form("dayID", "1", "monthID", "1", "yearID", "2025", "btnMonthBack", "")), "Home", "Index");
         }
 
         [Fact]

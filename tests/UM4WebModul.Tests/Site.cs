@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Reflection;
 using System.Resources;
 using System.Web;
+using System.Web.Util;
 using System.Web.Mvc;
 using System.Web.Routing;
 using EvroLor.AbsenceManagement;
@@ -37,6 +38,10 @@ INSERT INTO calendar_entry_type (id, abs_name, cal_class, in_vacation_account, p
 
         protected SiteTests(AbsenceManagerDb db)
         {
+            // Outside a site, Mono's HttpUtility looks up its encoder in the web configuration and
+            // thereby replaces this App.config (UseForZE) with machine.config; the default encoder,
+            // as the site uses it, is set here instead.
+            HttpEncoder.Current = new HttpEncoder();
             cs = db.Fresh(Seed);
         }
 

@@ -580,7 +580,7 @@ namespace UM4WebModul.Controllers
                 if (String.IsNullOrEmpty(memoRes))
                     memoRes = mgr.GetUserMemo(user);
 
-                memoRes.Replace("\r\n", "");
+                memoRes = memoRes.Replace("\r\n", "");
 
                 // Cut out only the PUBLIC entries
                 var token = "<PUBLIC>";
@@ -618,12 +618,17 @@ namespace UM4WebModul.Controllers
                                 if (tag == "URL")
                                 {
                                     string url = memoList[i].Substring(firstBracket + 1, last - 1 - (firstBracket + 1) + 1);
-                                    string link = "<a href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(url) + "</a>";
+                                    string link = EntryController.BuildMemoLink(url);
                                     memoList[i] = memoList[i].Substring(0, j) + link + memoList[i].Substring(last + endTag.Length);
                                     j += link.Length - 1;
+                                    continue;
                                 }
                             }
                         }
+                        // Everything else, other tags included, is shown as text.
+                        string text = HttpUtility.HtmlEncode(memoList[i].Substring(j, 1));
+                        memoList[i] = memoList[i].Substring(0, j) + text + memoList[i].Substring(j + 1);
+                        j += text.Length - 1;
                     }
                 }
                 htmlCode = String.Join("\r\n", memoList).Replace("\r\n", "<br/>");

@@ -62,7 +62,7 @@ namespace UM4WebModul.Controllers
             {
                 // Keeps the requested id on the manager so that after login the first Details call
                 // opens this entry.
-                mgr.DetailsId = id.Value;
+                mgr.DetailsId = id;
                 return RedirectToAction("Login", "Account");
             }
             // A stored id takes precedence over the route id once and is then reset to 0, so later
@@ -73,7 +73,7 @@ namespace UM4WebModul.Controllers
                 id = d.Value;
                 mgr.DetailsId = 0;
             }
-            EvroLor.Utils.CalendarEntry calendarEntry = mgr.GetCalendarEntryByID(id.Value);
+            EvroLor.Utils.CalendarEntry calendarEntry = mgr.GetCalendarEntryByID(id ?? 0);
             if (calendarEntry == null || calendarEntry.ID == 0)
             {
                 String error = "Kein entsprechendes Eintrag gefunden!";
@@ -689,7 +689,7 @@ namespace UM4WebModul.Controllers
                     userMemo = mgr.GetUserMemo(user);
 
                 ///////////////// Parse all tags from memo
-                userMemo.Replace("\r\n", "");
+                userMemo = userMemo.Replace("\r\n", "");
                 // parse List<string>
                 List<string> memoSubEntries = userMemo.Split(new string[] { memoStartTag }, StringSplitOptions.RemoveEmptyEntries).Select(str => str.Substring(0, Math.Max(str.IndexOf(memoEndTag), 0))).ToList();
 
@@ -765,7 +765,7 @@ namespace UM4WebModul.Controllers
             return memo;
         }
 
-        private static string BuildMemoLink(string url)
+        internal static string BuildMemoLink(string url)
         {
             string text = HttpUtility.HtmlEncode(url);
             Uri uri;

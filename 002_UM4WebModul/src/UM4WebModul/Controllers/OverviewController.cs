@@ -98,6 +98,8 @@ namespace UM4WebModul.Controllers
       Log.Debug("Request: POST /Overview");
 
       AbsenceManager mgr = ((AbsenceManager)Session["_mgr"]);
+      if (mgr == null)
+        return RedirectToAction("Index", "Home");
       int day = Convert.ToInt32(collection["dayID"]);
       int month = Convert.ToInt32(collection["monthID"]);
       int year = Convert.ToInt32(collection["yearID"]);
@@ -168,9 +170,9 @@ namespace UM4WebModul.Controllers
         year = Convert.ToInt32(collection["yearID"]);
 
         int calWeek = DateTimeUtil.GetCalendarWeek(new DateTime(year, month, day)) + 1;
-        // Stepping past week 53 starts again at week 1 of the next year. If that week's Monday
-        // still falls in the old year, week 2 is used instead.
-        if (calWeek > 53)
+        // Stepping past the year's last week (53 or 54) starts again at week 1 of the next year. If
+        // that week's Monday still falls in the old year, week 2 is used instead.
+        if (calWeek > DateTimeUtil.GetCalendarWeek(new DateTime(year, 12, 31)))
         {
           //ok ens neues jahr, das heisst woche 1 suchen
           calWeek = 1; 
@@ -206,11 +208,11 @@ namespace UM4WebModul.Controllers
         year = Convert.ToInt32(collection["yearID"]);
 
         int calWeek = DateTimeUtil.GetCalendarWeek(new DateTime(year, month, day)) - 1;
-        // Stepping back from week 1 goes to week 52 of the previous year.
+        // Stepping back from week 1 goes to the week before its Monday, in the previous year.
         if (calWeek < 1)
         {
           //ok ens neues jahr, das heisst letzte woche dfes vorjahressuchen
-          calWeek = 52;
+          calWeek = DateTimeUtil.GetCalendarWeek(DateTimeUtil.GetMondayDateOfWeek(1, year).AddDays(-7));
           year--;
         }
         DateTime monday = DateTimeUtil.GetMondayDateOfWeek(calWeek, year);
