@@ -36,12 +36,16 @@ INSERT INTO calendar_entry_type (id, abs_name, cal_class, in_vacation_account, p
         private static readonly ResourceManager Resources = new ResourceManager("Resources.Resource", Assembly.Load("App_GlobalResources"));
         protected readonly string cs;
 
-        protected SiteTests(AbsenceManagerDb db)
+        static SiteTests()
         {
             // Outside a site, Mono's HttpUtility looks up its encoder in the web configuration and
             // thereby replaces this App.config (UseForZE) with machine.config; the default encoder,
-            // as the site uses it, is set here instead.
+            // as the site uses it, is set here instead, once before any test.
             HttpEncoder.Current = new HttpEncoder();
+        }
+
+        protected SiteTests(AbsenceManagerDb db)
+        {
             cs = db.Fresh(Seed);
         }
 
