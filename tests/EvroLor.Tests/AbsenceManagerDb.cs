@@ -6,7 +6,7 @@ using Npgsql;
 namespace EvroLor.Tests
 {
     /// <summary>
-    /// Gibt je Aufruf von Fresh ein neues Schema aus 001_EvroLor/sql/schema.sql in der Testdatenbank
+    /// Gibt je Aufruf von Fresh ein neues Schema aus EvroLor/sql/schema.sql in der Testdatenbank
     /// (Verbindung aus EVROLOR_TEST_DB, von ./test.sh gesetzt); Dispose löscht alle wieder.
     /// </summary>
     public class AbsenceManagerDb : IDisposable
@@ -50,11 +50,11 @@ namespace EvroLor.Tests
         {
             for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string file = Path.Combine(dir.FullName, "001_EvroLor", "sql", "schema.sql");
+                string file = Path.Combine(dir.FullName, "EvroLor", "sql", "schema.sql");
                 if (File.Exists(file))
                     return file;
             }
-            throw new FileNotFoundException("001_EvroLor/sql/schema.sql");
+            throw new FileNotFoundException("EvroLor/sql/schema.sql");
         }
 
         public void Dispose()

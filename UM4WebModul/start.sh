@@ -1,6 +1,6 @@
 #!/bin/bash
 # Starts the web module on 127.0.0.1: a local PostgreSQL (its data under .run/um4web/pg, created
-# with the schema 001_EvroLor/sql/schema.sql on first start), the Mono FastCGI server and nginx.
+# with the schema EvroLor/sql/schema.sql on first start), the Mono FastCGI server and nginx.
 # Settings (environment): UM4_PORT (web port, default 8080), UM4_FCGI_PORT (default UM4_PORT+1),
 # UM4_PG_PORT (default 5433), UM4_DB / UM4_DB_USER / UM4_DB_PASSWORD (default evrolor).
 # Stop everything with stop.sh.
@@ -16,7 +16,7 @@ PG_PORT=${UM4_PG_PORT:-5433}
 DB=${UM4_DB:-evrolor}
 DB_USER=${UM4_DB_USER:-evrolor}
 DB_PASSWORD=${UM4_DB_PASSWORD:-evrolor}
-SCHEMA=$ROOT/001_EvroLor/sql/schema.sql
+SCHEMA=$ROOT/EvroLor/sql/schema.sql
 
 alive() { [ -f "$1" ] && kill -0 "$(head -1 "$1")" 2>/dev/null; }
 as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
