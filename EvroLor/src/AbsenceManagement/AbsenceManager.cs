@@ -386,8 +386,8 @@ namespace EvroLor.AbsenceManagement
         /// </summary>
         public List<CalendarDate> GetHolidayListOfUser(User user)
         {
-            AbsenceUser withHolidays = GetUser(user.ID, false, true, false, false);
-            return withHolidays == null ? new List<CalendarDate>() : withHolidays.ActualRegionHolidays;
+            AbsenceUser userWithHolidays = GetUser(user.ID, false, true, false, false);
+            return userWithHolidays == null ? new List<CalendarDate>() : userWithHolidays.ActualRegionHolidays;
         }
 
         #endregion

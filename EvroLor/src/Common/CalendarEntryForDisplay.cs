@@ -216,7 +216,7 @@ namespace Evrolor.Common
         }
         #endregion subUser
 
-        #region laufzeitaotimierungCalendarEntryForDisplaysetForeColorabsencecres0
+        #region SetForeColor
 
         /// <summary>
         /// Must be called after ActualStatus is set; constructors do not call it. Unlisted statuses
@@ -255,7 +255,7 @@ namespace Evrolor.Common
             }
         }
 
-        #endregion laufzeitaotimierungCalendarEntryForDisplaysetForeColorabsencecres0
+        #endregion SetForeColor
 
     }
 

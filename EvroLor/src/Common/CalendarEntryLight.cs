@@ -104,10 +104,9 @@ namespace Evrolor.Common
         {
             get {
                 string s = this.ActualStatus.StringId;
-                bool returnValue = s == "APPLICATION" ||
-                                   s == "DEPUTYAPPROVAL" ||
-                                   s == "PARTIALAPPROVAL";
-                return returnValue;
+                return s == "APPLICATION" ||
+                       s == "DEPUTYAPPROVAL" ||
+                       s == "PARTIALAPPROVAL";
             }
         }
 
@@ -116,9 +115,8 @@ namespace Evrolor.Common
             get
             {
                 string s = this.ActualStatus.StringId;
-                bool returnValue = s == "APPROVAL" ||
-                                   s == "CANCELAPPLICATION";
-                return returnValue;
+                return s == "APPROVAL" ||
+                       s == "CANCELAPPLICATION";
             }
         }
 
@@ -127,10 +125,9 @@ namespace Evrolor.Common
             get
             {
                 string s = this.ActualStatus.StringId;
-                bool returnValue = s == "CANCELATION" ||
-                                   s == "DELETION" ||
-                                   s == "DISAPPROVAL";
-                return returnValue;
+                return s == "CANCELATION" ||
+                       s == "DELETION" ||
+                       s == "DISAPPROVAL";
             }
         }
     }

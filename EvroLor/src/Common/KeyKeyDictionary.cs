@@ -31,15 +31,15 @@ namespace Evrolor.Common
         {
             // Matches are collected first because removing from _list inside its own foreach
             // throws InvalidOperationException.
-            List<KeyKeyValue> _ditemsForRemove = new List<KeyKeyValue>();
+            List<KeyKeyValue> itemsToRemove = new List<KeyKeyValue>();
             foreach (KeyKeyValue value in _list)
             {
                 if (value.Key2 == row)
                 {
-                    _ditemsForRemove.Add(value);
+                    itemsToRemove.Add(value);
                 }
             }
-            foreach (KeyKeyValue item in _ditemsForRemove)
+            foreach (KeyKeyValue item in itemsToRemove)
             {
                 this._list.Remove(item);
             }

@@ -23,8 +23,7 @@ namespace Evrolor.Common
     /// </summary>
     public static long IPData()
     {
-      var _iPAddress = Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(ip => ip.AddressFamily == AddressFamily.InterNetwork)?.Address ?? 0;
-      return _iPAddress;
+      return Dns.GetHostEntry(Dns.GetHostName()).AddressList.FirstOrDefault(ip => ip.AddressFamily == AddressFamily.InterNetwork)?.Address ?? 0;
     }
   }
 }

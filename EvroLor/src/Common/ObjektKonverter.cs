@@ -20,10 +20,10 @@ namespace EvroLor.Common
 
             if (umUser.OrgUnit != null && umUser.OrgUnit.Name != String.Empty)
             {
-                OrganisationalUnit orghg = new Evrolor.Zeiterfassung.Data.OrganisationalUnit();
-                orghg.ID = umUser.OrgUnit.ID;
-                orghg.Name = umUser.OrgUnit.Name;
-                utUser.OrgUnit = orghg;
+                OrganisationalUnit orgUnit = new Evrolor.Zeiterfassung.Data.OrganisationalUnit();
+                orgUnit.ID = umUser.OrgUnit.ID;
+                orgUnit.Name = umUser.OrgUnit.Name;
+                utUser.OrgUnit = orgUnit;
             }
             return utUser;
 
@@ -36,15 +36,15 @@ namespace EvroLor.Common
 
             if (umUser.OrgUnit != null && umUser.OrgUnit.Name != String.Empty)
             {
-                OrganisationalUnit orghg = new Evrolor.Zeiterfassung.Data.OrganisationalUnit();
-                orghg.ID = umUser.OrgUnit.ID;
-                orghg.Name = umUser.OrgUnit.Name;
-                utUser.OrgUnit = orghg;
+                OrganisationalUnit orgUnit = new Evrolor.Zeiterfassung.Data.OrganisationalUnit();
+                orgUnit.ID = umUser.OrgUnit.ID;
+                orgUnit.Name = umUser.OrgUnit.Name;
+                utUser.OrgUnit = orgUnit;
             }
-            Core.Benutzer absenceUser = new Core.Benutzer(new Mitarbeiter(utUser));
-            absenceUser.OrgUnitLevel = umUser.OrgUnitLevel;
+            Core.Benutzer benutzer = new Core.Benutzer(new Mitarbeiter(utUser));
+            benutzer.OrgUnitLevel = umUser.OrgUnitLevel;
 
-            return absenceUser;
+            return benutzer;
         }
 
         public static AbsenceUser AbsenceUserAusBenutzer(Core.Benutzer benutzer)

@@ -195,9 +195,9 @@ namespace EvroLor.Common
                     }
                     if (isChange && abtAuswahlHierarchisch == EnumAbtAuswahlHierarchisch.Hierarchisch)
                     {
-                        OrgUnitVM allOrgUnitVM = OrgUnitVM.GetRootOrgUnitVM(this);
+                        OrgUnitVM rootOrgUnitVM = OrgUnitVM.GetRootOrgUnitVM(this);
 
-                        allOrgUnitVM.IsCheckedRefresh();
+                        rootOrgUnitVM.IsCheckedRefresh();
                         this.EventHierarchicalCheckIsFinished();
                     }
                     AllEventsIsOff = false;
@@ -517,16 +517,16 @@ namespace EvroLor.Common
         public static List<OrgUnitVM> FindUserUndAliases(UInt64 id, OrgUnitVM unit)
         {
 
-            var unitVM = new List<OrgUnitVM>();
+            var matches = new List<OrgUnitVM>();
             if (id == unit.UserID && unit.TypeNode == NodeType.User)
             {
-                unitVM.Add(unit);
+                matches.Add(unit);
             }
             foreach (var item in unit.vmOrgUnits)
             {
-                unitVM.AddRange(FindUserUndAliases(id, item));
+                matches.AddRange(FindUserUndAliases(id, item));
             }
-            return unitVM;
+            return matches;
         }
         public OrgUnitVM RekursivFindOrganisationalUnitUser(UInt64 id, OrgUnitVM orgUnits)
         {
@@ -608,29 +608,29 @@ namespace EvroLor.Common
         #endregion
         public static OrgUnitVM FindNameWithContainsName(string name, OrgUnitVM unitVM)
         {
-            OrgUnitVM foundedUnit = null;
+            OrgUnitVM foundUnit = null;
             if (!unitVM.UnitName.Contains(name))
             {                
                 foreach (OrgUnitVM child in unitVM.vmOrgUnits)
                 {
                     if (child.UnitName != null && child.UnitName.Contains(name))
                     {
-                        foundedUnit = child;
+                        foundUnit = child;
                         break;
                     }
                     else if (child.vmOrgUnits.Count > 0)
                     {
-                        foundedUnit = FindNameWithContainsName(name, child);
-                        if (foundedUnit != null)
+                        foundUnit = FindNameWithContainsName(name, child);
+                        if (foundUnit != null)
                             break;
                     }
                 }
             }
             else
             {
-                foundedUnit = unitVM;
+                foundUnit = unitVM;
             }
-            return foundedUnit;
+            return foundUnit;
         }
 
         public string GetOrganisationName(bool isFullOrgUnitPath = false)

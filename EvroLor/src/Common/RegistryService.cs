@@ -39,15 +39,15 @@ namespace Evrolor.Common
 
     public static string GetOSVersionDependentPath()
     {
-      String psw6432Node = "";
+      String wow6432Node = "";
       var os = Environment.OSVersion;
       // Returns "Wow6432Node" only when Major is 6 and Minor is 1 (Windows 7), and an empty string
       // otherwise. The result goes between SOFTWARE and the vendor key in the lookups below.
       if (os.Version.Major == 6 &&  os.Version.Minor == 1)
       {
-        psw6432Node = "Wow6432Node";
+        wow6432Node = "Wow6432Node";
       }
-      return psw6432Node;
+      return wow6432Node;
     }
 
     public static void writeCulture()
@@ -127,8 +127,8 @@ namespace Evrolor.Common
       try
       {
         using RegistryKey rbase_machine = GetBaseRegistryKey(RegistryHive.LocalMachine); ;
-        using RegistryKey keyWWS = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor Zeiterfassung");
-        return keyWWS.GetValue("Path").ToString();
+        using RegistryKey keyZE = rbase_machine.OpenSubKey(@"SOFTWARE\\" + RegistryService.GetOSVersionDependentPath() + @"\EvroLor Solutions\EvroLor Zeiterfassung");
+        return keyZE.GetValue("Path").ToString();
       }
       catch (Exception e)
       {

@@ -19,14 +19,14 @@ namespace Evrolor.Common
             var task = Task<T>.Factory.StartNew(function);
 
             // Runs only when function completes without an exception.
-            var c = task.ContinueWith(ant => continuation(ant.Result),
+            task.ContinueWith(ant => continuation(ant.Result),
                                   CancellationToken.None, TaskContinuationOptions.NotOnFaulted,
                                   TaskScheduler.FromCurrentSynchronizationContext());
 
 
             // Exception is an AggregateException wrapping whatever function threw. Passing it on
             // marks the exception as observed.
-            var d = task.ContinueWith(ant => errorHandler(ant.Exception),
+            task.ContinueWith(ant => errorHandler(ant.Exception),
                                   CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted,
                                   TaskScheduler.FromCurrentSynchronizationContext());
 
@@ -42,12 +42,12 @@ namespace Evrolor.Common
         {
             var task = Task.Factory.StartNew(action);
 
-            var c = task.ContinueWith(ant => continuation(),
+            task.ContinueWith(ant => continuation(),
                                   CancellationToken.None, TaskContinuationOptions.NotOnFaulted,
                                   TaskScheduler.FromCurrentSynchronizationContext());
 
 
-            var d = task.ContinueWith(ant => errorHandler(ant.Exception),
+            task.ContinueWith(ant => errorHandler(ant.Exception),
                                   CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted,
                                   TaskScheduler.FromCurrentSynchronizationContext());
         }

@@ -28,8 +28,7 @@ namespace Evrolor.Common
 				double val = Math.Round(ts.TotalHours, 2);
 				CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 				var numberFormatInfo = culture.NumberFormat;
-				string ausg_str = val.ToString("N", numberFormatInfo);
-				formatiert = ausg_str;
+				formatiert = val.ToString("N", numberFormatInfo);
 			}
 			else
 			{
@@ -74,11 +73,10 @@ namespace Evrolor.Common
 		/// </summary>
 		public static TimeSpan runden(TimeSpan ts, int dezimalstellen)
 		{
-			var dez = dezimalstellen;
 			// Ticks are 100 ns, so seven places of a second. With two places, div = 10^5 ticks =
 			// 10 ms. Math.Round rounds halves to even: 150000 ticks become 200000 and 250000
 			// become 200000.
-			var div = (int)Math.Pow(10, TIMESPAN_SIZE - dez);
+			var div = (int)Math.Pow(10, TIMESPAN_SIZE - dezimalstellen);
 			var newTs = new TimeSpan((long)Math.Round(1.0 * ts.Ticks / div) * div);
 			return newTs;
 		}
@@ -118,14 +116,12 @@ namespace Evrolor.Common
 
 			double hDouble = differenzwert.TotalHours;
 
-			int mTotalInt = mInt;
-
 			// Labels are the enum member names ("Differenzwert", "Stunden", and so on). Lookups
 			// are case-sensitive, so the lowercase labels used by differenzAsUnitValuesOld do not
 			// find these entries.
 			values.Add(TimeSpanUtil.Wert.Differenzwert, differenzwert);
 			values.Add(TimeSpanUtil.Wert.Stunden, hDouble);
-			values.Add(TimeSpanUtil.Wert.Minuten, mTotalInt);
+			values.Add(TimeSpanUtil.Wert.Minuten, mInt);
 			values.Add(TimeSpanUtil.Wert.Sekunden, sIntVal);
 			return values;
 		}
@@ -211,10 +207,10 @@ namespace Evrolor.Common
       // gives 7:45, and 1.333 becomes 0.33 × 60 = 19.8, giving 1:19. A negative input yields
       // negative hours and minutes, e.g. -1.5 gives -1:30. Seconds are always 0.
       int hours = (int)v;
-      double v2 = v - hours;
-      v2 = Math.Round(v2, 2);
-      v2 *= 60;
-      int minutes = (int)v2;
+      double fraction = v - hours;
+      fraction = Math.Round(fraction, 2);
+      fraction *= 60;
+      int minutes = (int)fraction;
       var ret = new TimeSpan(hours, minutes, 0);
       return ret;
     }

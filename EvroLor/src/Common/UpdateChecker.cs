@@ -66,11 +66,9 @@ namespace EvroLor.Common
         private void DoUpdateCheck() 
         {
 
-            bool bconn = CheckConnection();
-
             // Without a resolvable host nothing is read, and the public g_s fields keep their
             // earlier values.
-            if (bconn != true)
+            if (!CheckConnection())
                 return;
 
             GetLocalVersion();
@@ -115,10 +113,6 @@ namespace EvroLor.Common
 
         private void GetLocalVersion()
         {
-
-            // get exe name from product assembly
-
-            string sProductName = Assembly.GetEntryAssembly().GetName().Name;
 
             productversion = Assembly.GetEntryAssembly().GetName().Version.ToString();
             
@@ -210,7 +204,7 @@ namespace EvroLor.Common
             {
 
                 // Only whether name resolution succeeds matters. Any exception counts as offline.
-                IPHostEntry host = Dns.GetHostEntry("www.evrolor.example");
+                Dns.GetHostEntry("www.evrolor.example");
                 return true;
    
             }

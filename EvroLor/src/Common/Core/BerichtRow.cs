@@ -25,7 +25,7 @@ namespace Evrolor.Common.Core
         /// </summary>
         public int CompareTo(object obj)
         {
-            return this.Name.CompareTo(obj is BerichtRow ? (object)((BerichtRow)obj).Name : obj);
+            return this.Name.CompareTo(obj is BerichtRow ? ((BerichtRow)obj).Name : obj);
         }
 
         #endregion

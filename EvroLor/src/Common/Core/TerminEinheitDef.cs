@@ -51,33 +51,32 @@ namespace Evrolor.Common.Core
 
             foreach (int key in keys)
             {
-                bool dummy = false;
-                var erfolg = selected.TryGetValue(key, out dummy);
+                bool ausgewaehlt = false;
 
-                if (erfolg)
+                if (selected.TryGetValue(key, out ausgewaehlt))
                 {
                     switch (key)
                     {
                         case 1:
-                            this.MontagAusgewaehlt = dummy;
+                            this.MontagAusgewaehlt = ausgewaehlt;
                             break;
                         case 2:
-                            this.DienstagAusgewaehlt = dummy;
+                            this.DienstagAusgewaehlt = ausgewaehlt;
                             break;
                         case 3:
-                            this.MittwochAusgewaehlt = dummy;
+                            this.MittwochAusgewaehlt = ausgewaehlt;
                             break;
                         case 4:
-                            this.DonnerstagAusgewaehlt = dummy;
+                            this.DonnerstagAusgewaehlt = ausgewaehlt;
                             break;
                         case 5:
-                            this.FreitagAusgewaehlt = dummy;
+                            this.FreitagAusgewaehlt = ausgewaehlt;
                             break;
                         case 6:
-                            this.SamstagAusgewaehlt = dummy;
+                            this.SamstagAusgewaehlt = ausgewaehlt;
                             break;
                         case 0:
-                            this.SonntagAusgewaehlt = dummy;
+                            this.SonntagAusgewaehlt = ausgewaehlt;
                             break;
                     }
                 }

@@ -56,14 +56,14 @@ namespace EvroLor.Common.CrossApplicationSettings
         public static string GetConnStringFromFile(FileInfo fi)
         {
 
-            XmlElement xmlconnstring = null;
+            XmlElement xmlRoot = null;
 
             try 
             {
 
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.Load(fi.FullName);
-                xmlconnstring = xmldoc.DocumentElement;
+                xmlRoot = xmldoc.DocumentElement;
             
             }
             catch (Exception ex)
@@ -71,16 +71,16 @@ namespace EvroLor.Common.CrossApplicationSettings
                 return null;
             }
 
-            Cryptor _encrypt = new Cryptor();
-            String returnlvar = null;
+            Cryptor cryptor = new Cryptor();
+            String connectionString = null;
             try
             {
-                XmlNodeList xnl = xmlconnstring.GetElementsByTagName("ConnectionString");
+                XmlNodeList xnl = xmlRoot.GetElementsByTagName("ConnectionString");
                 String s = xnl[0].InnerText;
 
                 if (s != null && s.Length > 0)
                 {
-                    returnlvar = _encrypt.Decrypt(s);
+                    connectionString = cryptor.Decrypt(s);
                 }
             }
             catch (Exception ex)
@@ -88,7 +88,7 @@ namespace EvroLor.Common.CrossApplicationSettings
                 Console.WriteLine("ERROR: load ConnectionString");
             }
 
-            return returnlvar;
+            return connectionString;
 
         }
         
@@ -125,12 +125,12 @@ namespace EvroLor.Common.CrossApplicationSettings
 
             XmlElement xmlRoot = xmldoc.DocumentElement;
 
-            Cryptor _encrypt = new Cryptor();
+            Cryptor cryptor = new Cryptor();
             
             try
             {
                 XmlElement xmlconnstring = xmldoc.CreateElement("ConnectionString");
-                xmlconnstring.InnerText = _encrypt.Encrypt(conn.ConnectionString);
+                xmlconnstring.InnerText = cryptor.Encrypt(conn.ConnectionString);
                 xmlRoot.AppendChild(xmlconnstring);
             }
             catch (Exception ex)

@@ -65,7 +65,7 @@ namespace EvroLor.Common.Database
         {
             NpgsqlCommand command = new NpgsqlCommand(sql, connection);
             foreach (object arg in args)
-                command.Parameters.Add(new NpgsqlParameter { Value = arg is ulong ? (object)(long)(ulong)arg : arg ?? DBNull.Value });
+                command.Parameters.Add(new NpgsqlParameter { Value = arg is ulong ? (long)(ulong)arg : arg ?? DBNull.Value });
             return command;
         }
     }

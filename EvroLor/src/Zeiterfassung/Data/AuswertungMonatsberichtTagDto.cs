@@ -45,14 +45,11 @@ namespace Evrolor.Zeiterfassung.Data
         public bool IsWochensumme
         {
             get {
-                bool isWochensumme = false;
-
                 // Depends on CurrentCulture, so which day carries the week total follows the
                 // culture's week.
                 DateTime lastDayOfWeek = DateTimeUtil.GetLastDayOfWeek(tagesdatum, CultureInfo.CurrentCulture);
-                isWochensumme = (lastDayOfWeek == tagesdatum);
 
-                return isWochensumme;
+                return lastDayOfWeek == tagesdatum;
             }
         }
 
@@ -95,7 +92,7 @@ namespace Evrolor.Zeiterfassung.Data
                 // Guards Substring(0, 1), which would throw on an empty string. Only the first
                 // character is upper-cased.
                 if (retVal.Length > 0) {
-                    retVal = retVal.Substring(0, 1).ToString().ToUpper() + retVal.Substring(1);
+                    retVal = retVal.Substring(0, 1).ToUpper() + retVal.Substring(1);
                 }
 
                 return retVal;
@@ -124,7 +121,7 @@ namespace Evrolor.Zeiterfassung.Data
                 string retVal = anmerkung.ToString();
                 if (retVal.Length > 0)
                 {
-                    retVal = retVal.Substring(0, 1).ToString().ToUpper() + retVal.Substring(1);
+                    retVal = retVal.Substring(0, 1).ToUpper() + retVal.Substring(1);
                 }
 
                 return retVal;

@@ -123,7 +123,7 @@ namespace Evrolor.Zeiterfassung.Data
             get
             {
                 // Type ID 1 is pause; an open pause on today's date is counted up to now.
-                return TimeTableEntryUtil.AggregateTimeForType(TimeStamps, 1, extendToNow: Date == DateTimeUtil.GetCurrentTime().Date);
+                return TimeTableEntryUtil.AggregateTimeForType(TimeStamps, TimeTableType.PAUSE_TYPE_VALUE, extendToNow: Date == DateTimeUtil.GetCurrentTime().Date);
             }
         }
 
@@ -165,7 +165,7 @@ namespace Evrolor.Zeiterfassung.Data
             get
             {
                 // Type ID 0 is gross work time; pauses are not taken out here.
-                return TimeTableEntryUtil.AggregateTimeForType(TimeStamps, 0, extendToNow: Date == DateTimeUtil.GetCurrentTime().Date);
+                return TimeTableEntryUtil.AggregateTimeForType(TimeStamps, TimeTableType.CHECKIN_CHECKOUT_TYPE_VALUE, extendToNow: Date == DateTimeUtil.GetCurrentTime().Date);
             }
         }
 

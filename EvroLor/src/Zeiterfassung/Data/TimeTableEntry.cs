@@ -55,7 +55,7 @@ namespace Evrolor.Zeiterfassung.Data
             {
                 direction = (IsStart ? 1 : -1) * 10; // (e)nd or (s)tart
             }
-            return 10000 / direction;
+            return TimeSpan.TicksPerMillisecond / direction;
         }
 
         [DataMember]

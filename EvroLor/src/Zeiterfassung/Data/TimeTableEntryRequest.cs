@@ -34,7 +34,7 @@ namespace Evrolor.Zeiterfassung.Data
             int direction;
             // Type ID 0 takes the check-in/out offsets, as IsCheckInOut does in TimeTableEntry.
             // Sort order of equal stamps depends on these two matching.
-            if (TypeID == 0)
+            if (TypeID == TimeTableType.CHECKIN_CHECKOUT_TYPE_VALUE)
             {
                 direction = (IsStart ? -1 : 1) * 5; // (s)tart or (e)nd
             }
@@ -42,7 +42,7 @@ namespace Evrolor.Zeiterfassung.Data
             {
                 direction = (IsStart ? 1 : -1) * 10; // (e)nd or (s)tart
             }
-            return 10000 / direction;
+            return TimeSpan.TicksPerMillisecond / direction;
         }
 
         [DataMember]

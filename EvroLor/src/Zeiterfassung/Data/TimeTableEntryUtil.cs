@@ -18,20 +18,20 @@ namespace Evrolor.Zeiterfassung.Data
         {
             var result = TimeSpan.Zero;
             DateTimeOffset? currentStart = null;
-            foreach (var currentOrKommenEntry in timeStamps.Where(tte => tte.Type.ID == typeID))
+            foreach (var entry in timeStamps.Where(tte => tte.Type.ID == typeID))
             {
-                if (currentOrKommenEntry.IsStart)
+                if (entry.IsStart)
                 {
                     if (!currentStart.HasValue)
                     {
-                        currentStart = currentOrKommenEntry.TimeStamp;
+                        currentStart = entry.TimeStamp;
                     }
                 }
                 else
                 {
                     if (currentStart.HasValue)
                     {
-                        result += currentOrKommenEntry.TimeStamp - currentStart.Value;
+                        result += entry.TimeStamp - currentStart.Value;
                         currentStart = null;
                     }
                 }

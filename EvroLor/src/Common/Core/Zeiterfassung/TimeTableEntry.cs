@@ -69,7 +69,7 @@ namespace Evrolor.Common.Core.Zeiterfassung
 
             // The multiplier is always ±5 or ±10, so the division never hits zero and every offset
             // stays below one millisecond.
-            return 10000L / typeMultiplier;
+            return TimeSpan.TicksPerMillisecond / typeMultiplier;
         }
 
         [DataMember]
