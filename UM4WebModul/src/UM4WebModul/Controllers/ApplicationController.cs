@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using EvroLor.AbsenceManagement;
+using EvroLor.Common.Core;
 using EvroLor.UserManagement;
 using EvroLor.Utils;
 
@@ -41,7 +42,7 @@ namespace UM4WebModul.Controllers
             TempData["applicationType"] = collection["CalendarEntryTypes"];
             TempData["flexText"] = collection["flexName"];
             if (collection["UserSelect"] == null)
-                TempData["selectedUser"] = ((AbsenceUser)mgr.LoggedUser).ID.ToString();
+                TempData["selectedUser"] = mgr.LoggedUser.ID.ToString();
             else
                 TempData["selectedUser"] = collection["UserSelect"];
             TempData["selectedDeputy"] = collection["DeputySelect"];
@@ -128,14 +129,12 @@ namespace UM4WebModul.Controllers
             {
                 foreach (var field in udf)
                 {
-                    string value = collection[field.ID + ""];
-                    TempData[field.ID + ""] = value;
+                    TempData[field.ID + ""] = collection[field.ID + ""];
                 }
             }
 
             //get the info-text
-            var text = collection["txtInfo"];
-            TempData["infoText"] = text;
+            TempData["infoText"] = collection["txtInfo"];
 
             //clear last error message in temp data.
             TempData["msg"] = null;
@@ -152,19 +151,19 @@ namespace UM4WebModul.Controllers
                         {
                             var messageList = (List<ActionMessageEX>)TempData["MessageList"];
                             var approval = false;
-                            var createApplAllowed = false;
+                            var createApplForbidden = false;
                             foreach (var message in messageList)
                             {
                                 if (message.ActionType == AType.Message &&
                                     message.MsgContext == MessageContext.ARCW_MSGCTX_FORBIDDEN)
                                 {
-                                    createApplAllowed = true;
+                                    createApplForbidden = true;
                                     break;
                                 }
                             }
                             foreach (var message in messageList)
                             {
-                                if (message.ActionType == AType.Warning && !createApplAllowed)
+                                if (message.ActionType == AType.Warning && !createApplForbidden)
                                 {
                                     approval = true;
                                     break;
@@ -246,9 +245,9 @@ namespace UM4WebModul.Controllers
 
             if (TempData["selectedUser"] == null)
             {
-                TempData["selectedUser"] = ((AbsenceUser)mgr.LoggedUser).ID.ToString();
+                TempData["selectedUser"] = mgr.LoggedUser.ID.ToString();
                 var userList = (List<AbsenceUser>)ViewData["UserList"];
-                if (userList.Count > 0 && mgr.LoggedUser.ID == 0)
+                if (userList.Count > 0 && mgr.LoggedUser.ID == GlobalConstants.ADMIN_ID)
                 {
                     TempData["selectedUser"] = userList.First().ID.ToString();   
                 }
@@ -261,7 +260,7 @@ namespace UM4WebModul.Controllers
             }
             Session["_absenceUser"] = mgr.GetUserWithFullCalculationDetails(Convert.ToUInt64((string)TempData["selectedUser"]), new DateTime(DateTime.Now.Year, 1, 1), new DateTime(DateTime.Now.Year, 12, 31, 23, 59, 0), true, false, false);  
            
-            if (((AbsenceUser)mgr.LoggedUser).ID == 0 || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL") || mgr.LoggedUser.HasAuthorisation("UM_USR_CAN_CHANGE_APPLICANT") || mgr.AuthOrgUnits.FlattenTree(true).Exists(x => ((AbsenceOrganisationalUnit)x).OrgUnitLevelOfLoggedUser > 0)) 
+            if (mgr.LoggedUser.ID == GlobalConstants.ADMIN_ID || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL") || mgr.LoggedUser.HasAuthorisation("UM_USR_CAN_CHANGE_APPLICANT") || mgr.AuthOrgUnits.FlattenTree(true).Exists(x => ((AbsenceOrganisationalUnit)x).OrgUnitLevelOfLoggedUser > 0)) 
             {
                 ViewData["EnableUserList"] = true;
             }
@@ -738,9 +737,9 @@ namespace UM4WebModul.Controllers
             {
                 entry.EntryDayTime = new CalendarEntryDayTime("ALL_DAY", "");
                 entry.EntryStart = DateTime.Parse((string) TempData["dateOvertime"]);
-                entry.EntryStart = entry.EntryStart.AddHours((double) Convert.ToInt32((string) TempData["startHour"])).AddMinutes((double) Convert.ToInt32((string) TempData["startMinute"]));
+                entry.EntryStart = entry.EntryStart.AddHours(Convert.ToInt32((string) TempData["startHour"])).AddMinutes(Convert.ToInt32((string) TempData["startMinute"]));
                 entry.EntryEnd = DateTime.Parse((string) TempData["dateOvertime"]);
-                entry.EntryEnd = entry.EntryEnd.AddHours((double) Convert.ToInt32((string) TempData["endHour"])).AddMinutes((double) Convert.ToInt32((string) TempData["endMinute"]));
+                entry.EntryEnd = entry.EntryEnd.AddHours(Convert.ToInt32((string) TempData["endHour"])).AddMinutes(Convert.ToInt32((string) TempData["endMinute"]));
                 entry.OverTimeMinutes = (int) ((entry.EntryEnd - entry.EntryStart).TotalMinutes);
             }
             else if (entry.EntryStart != entry.EntryEnd)
@@ -783,9 +782,9 @@ namespace UM4WebModul.Controllers
             //
             // Check exceedings
             //
-            var wLevel2 = mgr.EntryExceeds(entry, entry.User);
-            Session["_exceeds"] = wLevel2 != 0;
-            wLevel |= wLevel2;
+            var exceedsLevel = mgr.EntryExceeds(entry, entry.User);
+            Session["_exceeds"] = exceedsLevel != 0;
+            wLevel |= exceedsLevel;
 
             //
             // Test for Collisions

@@ -5,19 +5,19 @@ using System.Web;
 using System.Web.Mvc;
 using System.Reflection;
 using log4net;
-using System.Collections.Specialized;
 using System.Text;
 using Evrolor.Zeiterfassung.Data.Overtime;
 using Evrolor.Zeiterfassung.Logic;
 using UMLib;
 using EvroLor.Utils;
 using EvroLor.UserManagement;
+using EvroLor.Common.Core;
 
 namespace UM4WebModul.Controllers
 {
     public class EntryController : EvrolorController
     {
-        OrganisationalUnitList oList = new OrganisationalUnitList();
+        OrganisationalUnitList subOrgUnits = new OrganisationalUnitList();
         private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         //
         // GET: /Entry/
@@ -25,7 +25,7 @@ namespace UM4WebModul.Controllers
         {
             Log.Debug("Request: GET /Entry/Current");
             if (Session["_mgr"] == null) return RedirectToAction("Index", "Home");
-            if (!((EvroLor.UserManagement.User)mgr.LoggedUser).Authenticated) return RedirectToAction("Login", "Account");
+            if (!mgr.LoggedUser.Authenticated) return RedirectToAction("Login", "Account");
             ViewData["GetCurrentEntries"] = GetCurrentEntries(false);
             return View();
         }
@@ -35,7 +35,7 @@ namespace UM4WebModul.Controllers
         {
             Log.Debug("Request: GET /Entry/All");
             if (Session["_mgr"] == null) return RedirectToAction("Index", "Home");
-            if (!((EvroLor.UserManagement.User)mgr.LoggedUser).Authenticated) return RedirectToAction("Login", "Account");
+            if (!mgr.LoggedUser.Authenticated) return RedirectToAction("Login", "Account");
             ViewData["GetAllEntries"] = GetCurrentEntries(true);
             return View();
         }
@@ -58,7 +58,7 @@ namespace UM4WebModul.Controllers
             Log.Debug("Request: GET /Entry/Details/ID");
             if (Session["_mgr"] == null)
                 return RedirectToAction("Index", "Home");
-            if (!((EvroLor.UserManagement.User)mgr.LoggedUser).Authenticated)
+            if (!mgr.LoggedUser.Authenticated)
             {
                 // Keeps the requested id on the manager so that after login the first Details call
                 // opens this entry.
@@ -82,42 +82,40 @@ namespace UM4WebModul.Controllers
             }
             // Viewing is allowed when the logged user may see the owner's entries or is the
             // entry's deputy. Otherwise the user goes back to the list with an error.
-            if (!mgr.MayViewEntriesOfUser((EvroLor.UserManagement.User)calendarEntry.User))
-                if (((EvroLor.UserManagement.User)calendarEntry.Deputy).ID !=
-                    ((EvroLor.UserManagement.User) mgr.LoggedUser).ID)
+            if (!mgr.MayViewEntriesOfUser(calendarEntry.User))
+                if (calendarEntry.Deputy.ID != mgr.LoggedUser.ID)
             {
                 string error = "Kein Recht den ausgewählten Eintrag zu sehen!";
                 Session["_myError"] = error;
                 return RedirectToAction("Index", "Entry");
             }
-            calendarEntry.User.ActualRegionHolidays.AddRange(mgr.GetHolidayListOfUser((EvroLor.UserManagement.User)calendarEntry.User));
+            calendarEntry.User.ActualRegionHolidays.AddRange(mgr.GetHolidayListOfUser(calendarEntry.User));
 
 
             ViewData["Calendarentry"] = calendarEntry;
-            string canButtonApplyEntryBeShowed = String.Empty;
+            string reason = String.Empty;
             if (calendarEntry.ActualStatus == "PLAN")
             {
                     // The same ref string is passed to every check, so it holds whatever the last
                     // check wrote.
-                    ViewBag.showButtonApplication = mgr.CheckCalendarEntryAction(calendarEntry, "APPLICATION", false, ref canButtonApplyEntryBeShowed);
+                    ViewBag.showButtonApplication = mgr.CheckCalendarEntryAction(calendarEntry, "APPLICATION", false, ref reason);
             }
             if (calendarEntry.ActualStatus != "APPROVAL")
             {
-                ViewBag.showButtonApprove = mgr.CheckCalendarEntryAction(calendarEntry, "APPROVAL", false, ref canButtonApplyEntryBeShowed);
+                ViewBag.showButtonApprove = mgr.CheckCalendarEntryAction(calendarEntry, "APPROVAL", false, ref reason);
             }
             if (calendarEntry.ActualStatus != "DISAPPROVAL")
             {
-                ViewBag.showButtonDisapproval = mgr.CheckCalendarEntryAction(calendarEntry, "DISAPPROVAL", false, ref canButtonApplyEntryBeShowed);
+                ViewBag.showButtonDisapproval = mgr.CheckCalendarEntryAction(calendarEntry, "DISAPPROVAL", false, ref reason);
             }
             if (calendarEntry.ActualStatus != "CANCELATION" && (calendarEntry.ActualStatus != "CANCELAPPLICATION" || mgr.CheckIfCancelOrCancelApplication(calendarEntry) == "CANCELATION"))
             {
-                bool canBeShownCancelation = mgr.CheckCalendarEntryAction(calendarEntry, "CANCELATION", false, ref canButtonApplyEntryBeShowed);
-                ViewBag.showButtonCancelation = canBeShownCancelation;
+                ViewBag.showButtonCancelation = mgr.CheckCalendarEntryAction(calendarEntry, "CANCELATION", false, ref reason);
             }
             // A deputy who must approve only gets the deputy button on an applied entry.
             // Disapproval and cancelation are hidden for them even if the checks above allowed
             // them.
-            if (((EvroLor.UserManagement.User)calendarEntry.Deputy).ID == ((EvroLor.UserManagement.User)mgr.LoggedUser).ID && mgr.GetGlobalParameter("DEPUTY_MUST_APPROVE") == "1" && calendarEntry.ActualStatus == "APPLICATION")
+            if (calendarEntry.Deputy.ID == mgr.LoggedUser.ID && mgr.GetGlobalParameter("DEPUTY_MUST_APPROVE") == "1" && calendarEntry.ActualStatus == "APPLICATION")
             {
                 ViewBag.showButtonDeputy = true;
                 ViewBag.showButtonDisapproval = false;
@@ -132,7 +130,7 @@ namespace UM4WebModul.Controllers
 
                 ViewBag.Message = ze_hint;
 
-                if (((EvroLor.UserManagement.User)mgr.LoggedUser).ID != ((EvroLor.UserManagement.User)calendarEntry.User).ID && !calendarEntry.ActualStatus.Equals("APPROVAL"))
+                if (mgr.LoggedUser.ID != calendarEntry.User.ID && !calendarEntry.ActualStatus.Equals("APPROVAL"))
                 {
                     ViewBag.showButtonDisapproval = true;
                     ViewBag.showButtonApprove = true;
@@ -144,8 +142,7 @@ namespace UM4WebModul.Controllers
                 }
                 if (calendarEntry.ActualStatus != "CANCELATION" && (calendarEntry.ActualStatus != "CANCELAPPLICATION" || mgr.CheckIfCancelOrCancelApplication(calendarEntry) == "CANCELATION"))
                 {
-                    bool canBeShownCancelation = mgr.CheckCalendarEntryAction(calendarEntry, "CANCELATION", false, ref canButtonApplyEntryBeShowed);
-                    ViewBag.showButtonCancelation = canBeShownCancelation;
+                    ViewBag.showButtonCancelation = mgr.CheckCalendarEntryAction(calendarEntry, "CANCELATION", false, ref reason);
                 }
                 ViewBag.showButtonApplication = false;
             }
@@ -166,26 +163,26 @@ namespace UM4WebModul.Controllers
 
             // The buttons are tested one after another, not exclusively. Every button name present
             // in the form triggers its action on the same entry.
-            if (((NameValueCollection)collection)["btnApplyEntry"] != null)
+            if (collection["btnApplyEntry"] != null)
             {
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
-                mgr.SetCalendarEntry(currentEntry, "APPLICATION", false, ref setCalendarEntryException);
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                mgr.SetCalendarEntry(currentEntry, "APPLICATION", false, ref resultInfo);
             }
 
-            if (((NameValueCollection)collection)["btnApproveEntry"] != null)
+            if (collection["btnApproveEntry"] != null)
             {
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
-                mgr.SetCalendarEntry(currentEntry, "APPROVAL", false, ref setCalendarEntryException);
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                mgr.SetCalendarEntry(currentEntry, "APPROVAL", false, ref resultInfo);
                 //Genehmigen von ÜS-Anträgen 
 
                 if (ZEIsActive() && currentEntry.Type.CalClass.Equals("ZE_MOD_ABSENCE_DAYS"))
                 {
-                    UeberstundenAntrag ueb = UMLib.EntryService.GetUeberstundenEntry(currentEntry, ZEIsActive(), mgr, ZEBusinessFacade, null);
-                    if (ueb != null)
+                    UeberstundenAntrag antrag = UMLib.EntryService.GetUeberstundenEntry(currentEntry, ZEIsActive(), mgr, ZEBusinessFacade, null);
+                    if (antrag != null)
                     {
                         try
                         {
-                            ZEBusinessFacade.UeberstundenAntragSpeichern(ueb, true);
+                            ZEBusinessFacade.UeberstundenAntragSpeichern(antrag, true);
                         }
                         catch (Exception e)
                         {
@@ -201,33 +198,33 @@ namespace UM4WebModul.Controllers
                 }
             }
 
-            if (((NameValueCollection)collection)["btnDismiss"] != null && currentEntry != null)
+            if (collection["btnDismiss"] != null && currentEntry != null)
             {
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
-                if (mgr.SetCalendarEntry(currentEntry, "DISAPPROVAL", false, ref setCalendarEntryException) > 0)
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                if (mgr.SetCalendarEntry(currentEntry, "DISAPPROVAL", false, ref resultInfo) > 0)
                 {
                     mgr.GetLastActionInfo();
                 }
             }
 
-            if (((NameValueCollection)collection)["btnAcceptDeputy"] != null)
+            if (collection["btnAcceptDeputy"] != null)
             {
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
-                mgr.SetCalendarEntry(currentEntry, "DEPUTYAPPROVAL", false, ref setCalendarEntryException);
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                mgr.SetCalendarEntry(currentEntry, "DEPUTYAPPROVAL", false, ref resultInfo);
             }
-            if (((NameValueCollection)collection)["btnRejectDeputy"] != null)
+            if (collection["btnRejectDeputy"] != null)
             {
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
                 // Rejection by the deputy is stored as a disapproval and passed DEPUTYDISAPPROVAL
                 // as the change kind.
-                mgr.SetCalendarEntry(currentEntry, "DISAPPROVAL", false, ref setCalendarEntryException, false, "DEPUTYDISAPPROVAL");
+                mgr.SetCalendarEntry(currentEntry, "DISAPPROVAL", false, ref resultInfo, false, "DEPUTYDISAPPROVAL");
             }
    
-            if (((NameValueCollection)collection)["btnCancelEntry"] != null)
+            if (collection["btnCancelEntry"] != null)
             {
                 ulong resultCancelCalEntry = 0; //speichert das Ergebnis der Methode SetCalendarEntry
                 bool showButtonCancelApplication = false;
-                string setCalendarEntryException = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
+                string resultInfo = string.Empty; //Variable, um das Ergebnis der Methode SetCalendarEntry zu speichern
                 // The manager decides whether this user may cancel directly or may only apply for
                 // cancelation.
                 if (mgr.CheckIfCancelOrCancelApplication(currentEntry) == "CANCELATION")
@@ -238,20 +235,20 @@ namespace UM4WebModul.Controllers
                     if (ZEIsActive() && currentEntry.Type.CalClass.Equals("ZE_MOD_ABSENCE_DAYS")) 
                     {
                         
-                            UeberstundenStandDesMitarbeiters acc = new UeberstundenStandDesMitarbeiters();
-                            acc.KontoTyp = UeberstundenkontoTyp.Guthaben;
-                            acc.MitarbeiterId = (long)currentEntry.User.ID;
-                            acc.Monat = currentEntry.EntryStart;
+                            UeberstundenStandDesMitarbeiters accGuthaben = new UeberstundenStandDesMitarbeiters();
+                            accGuthaben.KontoTyp = UeberstundenkontoTyp.Guthaben;
+                            accGuthaben.MitarbeiterId = (long)currentEntry.User.ID;
+                            accGuthaben.Monat = currentEntry.EntryStart;
 
-                            UeberstundenStandDesMitarbeiters acc2 = new UeberstundenStandDesMitarbeiters();
-                            acc2.KontoTyp = UeberstundenkontoTyp.Auszahlung;
-                            acc2.MitarbeiterId = (long)currentEntry.User.ID;
-                            acc2.Monat = currentEntry.EntryStart;
+                            UeberstundenStandDesMitarbeiters accAuszahlung = new UeberstundenStandDesMitarbeiters();
+                            accAuszahlung.KontoTyp = UeberstundenkontoTyp.Auszahlung;
+                            accAuszahlung.MitarbeiterId = (long)currentEntry.User.ID;
+                            accAuszahlung.Monat = currentEntry.EntryStart;
 
                             // A ZE entry cannot be canceled if the month of its start is closed
                             // for either the credit account or the payout account. In that case
                             // nothing is changed and only a message is set.
-                            if (ZEBusinessFacade.IsMonatAbgeschlossen(acc) || ZEBusinessFacade.IsMonatAbgeschlossen(acc2))
+                            if (ZEBusinessFacade.IsMonatAbgeschlossen(accGuthaben) || ZEBusinessFacade.IsMonatAbgeschlossen(accAuszahlung))
                             {
                                 String dt = currentEntry.EntryStart.ToString("MMMM yyyy");
                                 String errorMsg = "Keine Stornierung möglich - Monat ("+dt+") bereits abgeschlossen / Cancellation not possible - Month ("+dt+") has already been closed";
@@ -263,7 +260,7 @@ namespace UM4WebModul.Controllers
                             }
                             else
                             {
-                                resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELATION", false, ref setCalendarEntryException);
+                                resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELATION", false, ref resultInfo);
                                 // After the calendar entry is canceled, the linked overtime
                                 // entry's payment or time off is deleted. If no link is found,
                                 // only a message is recorded.
@@ -283,7 +280,7 @@ namespace UM4WebModul.Controllers
                     }
                     else
                     {
-                        resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELATION", false, ref setCalendarEntryException);
+                        resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELATION", false, ref resultInfo);
                     }
                     
                 }
@@ -297,7 +294,7 @@ namespace UM4WebModul.Controllers
                     }
                     else
                     {
-                        resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELAPPLICATION", false, ref setCalendarEntryException);
+                        resultCancelCalEntry = mgr.SetCalendarEntry(currentEntry, "CANCELAPPLICATION", false, ref resultInfo);
                         showButtonCancelApplication = true;
                     }
                     
@@ -406,8 +403,8 @@ namespace UM4WebModul.Controllers
             OrganisationalUnitList orgunitlist = new OrganisationalUnitList();
             List<AbsenceUser> users = new List<AbsenceUser>();
             orgunitlist.AddRange(mgr.AuthOrgUnits);
-            var newoList =  GetOrgUnits(mgr.AuthOrgUnits);
-            orgunitlist.AddRange(newoList);
+            var subUnits =  GetOrgUnits(mgr.AuthOrgUnits);
+            orgunitlist.AddRange(subUnits);
             // The list holds the authorised units followed by all of their sub-units, so a unit
             // can appear more than once and its users can be added more than once.
             foreach (AbsenceOrganisationalUnit ou in orgunitlist)
@@ -482,7 +479,7 @@ namespace UM4WebModul.Controllers
 
             bool isDepartmentLayer = false;
             // User ID 0 and holders of UM_ENTRY_CHANGE_ALL see every remaining entry.
-            if (mgr.LoggedUser.ID == 0 || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL"))
+            if (mgr.LoggedUser.ID == GlobalConstants.ADMIN_ID || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL"))
             {
                 return true;
             }
@@ -527,7 +524,7 @@ namespace UM4WebModul.Controllers
                 return false;
             }
 
-            if (mgr.LoggedUser.ID == 0 || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL"))
+            if (mgr.LoggedUser.ID == GlobalConstants.ADMIN_ID || mgr.LoggedUser.HasAuthorisation("UM_ENTRY_CHANGE_ALL"))
             {
                 return true;
             }
@@ -559,7 +556,7 @@ namespace UM4WebModul.Controllers
             return false;
         }
         /// <summary>
-        /// Walks the tree depth-first and appends every descendant to the oList field. The returned
+        /// Walks the tree depth-first and appends every descendant to the subOrgUnits field. The returned
         /// list is that field, so it keeps growing if called again on the same controller.
         /// </summary>
         private OrganisationalUnitList GetOrgUnits(OrganisationalUnitList u)
@@ -567,11 +564,11 @@ namespace UM4WebModul.Controllers
             for(int i = 0; i <= u.Count-1 ; i = i + 1){
                 if(u[i].OrganisationalUnits.Count > 0)
                 {
-                    oList.AddRange(u[i].OrganisationalUnits);
+                    subOrgUnits.AddRange(u[i].OrganisationalUnits);
                     GetOrgUnits(u[i].OrganisationalUnits);    
                 }
             }
-            return oList;
+            return subOrgUnits;
         }
         private void FillInformationForm(ulong id)
         {
@@ -594,15 +591,15 @@ namespace UM4WebModul.Controllers
 
             // The result is ordered Monday to Sunday with at least one entry per weekday. A day
             // with no working time gets a WorkDay with 0.
-            List<WorkDay> dayList = user.WorkDays.ToList(), wdb = new List<WorkDay>();
-            AddTag(wdb,dayList,WorkWeekDay.Monday);
-            AddTag(wdb,dayList,WorkWeekDay.Tuesday);
-            AddTag(wdb,dayList,WorkWeekDay.Wednesday);
-            AddTag(wdb,dayList,WorkWeekDay.Thursday);
-            AddTag(wdb,dayList,WorkWeekDay.Friday);
-            AddTag(wdb,dayList,WorkWeekDay.Saturday);
-            AddTag(wdb,dayList,WorkWeekDay.Sunday);
-            ViewData["Info_Workdays"] = wdb;
+            List<WorkDay> dayList = user.WorkDays.ToList(), weekDays = new List<WorkDay>();
+            AddTag(weekDays,dayList,WorkWeekDay.Monday);
+            AddTag(weekDays,dayList,WorkWeekDay.Tuesday);
+            AddTag(weekDays,dayList,WorkWeekDay.Wednesday);
+            AddTag(weekDays,dayList,WorkWeekDay.Thursday);
+            AddTag(weekDays,dayList,WorkWeekDay.Friday);
+            AddTag(weekDays,dayList,WorkWeekDay.Saturday);
+            AddTag(weekDays,dayList,WorkWeekDay.Sunday);
+            ViewData["Info_Workdays"] = weekDays;
 
             // "0.##" prints at most two decimals and no trailing zeros: 12.5 gives "12.5", 3 gives
             // "3".
@@ -634,13 +631,13 @@ namespace UM4WebModul.Controllers
                 DateTime startDate = new DateTime(DateTime.Now.Year, 1, 1);
                 // The end is 31 December 23:59 of the current year.
                 DateTime endDate = new DateTime(DateTime.Now.Year + 1, 1, 1).AddMinutes(- 1);
-                CalendarEntryList overtimeEntries = (CalendarEntryList)mgr.GetOvertimeEntriesOfUser(user, startDate, endDate, true, true, true);
+                CalendarEntryList overtimeEntries = mgr.GetOvertimeEntriesOfUser(user, startDate, endDate, true, true, true);
                 // Both summands are in hours: the carried-over balance from the previous year plus
                 // this year's overtime entries.
-                double overtimeInMinutes = mgr.GetOverTimeLeaveOfPrevYearInHours(user, DateTime.Now.Year) + overtimeEntries.TotalOvertimeInHours;
+                double overtimeInHours = mgr.GetOverTimeLeaveOfPrevYearInHours(user, DateTime.Now.Year) + overtimeEntries.TotalOvertimeInHours;
 
                 // Rounds half away from zero: 2.345 gives "2.35", -2.345 gives "-2.35".
-                overtime = Math.Round(overtimeInMinutes, 2, MidpointRounding.AwayFromZero).ToString();
+                overtime = Math.Round(overtimeInHours, 2, MidpointRounding.AwayFromZero).ToString();
             }
 
             ViewData["Info_overtimeInHours"] = overtime;
@@ -654,7 +651,7 @@ namespace UM4WebModul.Controllers
         }
 
         /// <summary>
-        /// Helper functions to create Tagvasting correct list
+        /// Helper function to create the weekday list
         /// </summary>
         /// <param name="dayList">List for Output</param>
         /// <param name="wdActive">list of user workdays</param>

@@ -58,9 +58,9 @@ namespace UM4WebModul.Controllers
             var monat = new DateTime(entry.EntryStart.Year, entry.EntryStart.Month, 1);
             while (monat <= entry.EntryEnd)
             {
-                var acc = new UeberstundenStandDesMitarbeiters { KontoTyp = UeberstundenkontoTyp.Guthaben, MitarbeiterId = (long)entry.User.ID, Monat = monat };
-                var acc2 = new UeberstundenStandDesMitarbeiters { KontoTyp = UeberstundenkontoTyp.Auszahlung, MitarbeiterId = (long)entry.User.ID, Monat = monat };
-                if (ZEBusinessFacade.IsMonatAbgeschlossen(acc) || ZEBusinessFacade.IsMonatAbgeschlossen(acc2))
+                var accGuthaben = new UeberstundenStandDesMitarbeiters { KontoTyp = UeberstundenkontoTyp.Guthaben, MitarbeiterId = (long)entry.User.ID, Monat = monat };
+                var accAuszahlung = new UeberstundenStandDesMitarbeiters { KontoTyp = UeberstundenkontoTyp.Auszahlung, MitarbeiterId = (long)entry.User.ID, Monat = monat };
+                if (ZEBusinessFacade.IsMonatAbgeschlossen(accGuthaben) || ZEBusinessFacade.IsMonatAbgeschlossen(accAuszahlung))
                 {
                     var dt = monat.ToString("MMMM yyyy");
                     strError = "Kein Eintrag möglich - Monat (" + dt + ") bereits abgeschlossen / Entry not possible - Month (" + dt + ") has already been closed";

@@ -27,7 +27,7 @@ namespace UM4WebModul.Controllers
       if (Session["_mgr"] == null)
         return RedirectToAction("Index", "Home");
 
-      if (!((User)((AbsenceManager)Session["_mgr"]).LoggedUser).Authenticated)
+      if (!((AbsenceManager)Session["_mgr"]).LoggedUser.Authenticated)
         return RedirectToAction("Login", "Account");
 
       ViewData["OrganisationalUnits"] = ((AbsenceManager)Session["_mgr"]).AuthOrgUnits.FlattenTree(true).OrderBy(x => x.GetFullOrgUnitPath()).ToList();
@@ -38,9 +38,9 @@ namespace UM4WebModul.Controllers
       // Type 1 is the default. Type 2 is used only when the user holds UM_USR_SHOW_DEACTIVATED and
       // the setting reads "true" in any letter case.
       int userType = 1;
-      if (((User)((AbsenceManager)Session["_mgr"]).LoggedUser).HasAuthorisation("UM_USR_SHOW_DEACTIVATED"))
+      if (((AbsenceManager)Session["_mgr"]).LoggedUser.HasAuthorisation("UM_USR_SHOW_DEACTIVATED"))
       {
-        if (((AbsenceManager)Session["_mgr"]).GetUserSettings(((User)((AbsenceManager)Session["_mgr"]).LoggedUser).ID, "UM4_ShowDeactivatedUsers").ToLower() == "true")
+        if (((AbsenceManager)Session["_mgr"]).GetUserSettings(((AbsenceManager)Session["_mgr"]).LoggedUser.ID, "UM4_ShowDeactivatedUsers").ToLower() == "true")
           userType = 2;
         else
           userType = 1;

@@ -30,7 +30,7 @@ namespace UM4WebModul.Controllers
             {
                 return RedirectToAction("Index", "Home");
             }
-            if (!((User)((AbsenceManager)Session["_mgr"]).LoggedUser).Authenticated)
+            if (!((AbsenceManager)Session["_mgr"]).LoggedUser.Authenticated)
             {
                 return RedirectToAction("Login", "Account");
             }
@@ -46,8 +46,8 @@ namespace UM4WebModul.Controllers
             int filter = 1;
             // Deactivated staff are listed only when the user holds the right and has also
             // switched the setting on; filter 2 widens the calendar list, 1 is the default.
-            if (((User)((AbsenceManager)Session["_mgr"]).LoggedUser).HasAuthorisation("UM_USR_SHOW_DEACTIVATED") &&
-                ((AbsenceManager)Session["_mgr"]).GetUserSettings(((User)((AbsenceManager)Session["_mgr"]).LoggedUser).ID, "UM4_ShowDeactivatedUsers").ToLower() == "true")
+            if (((AbsenceManager)Session["_mgr"]).LoggedUser.HasAuthorisation("UM_USR_SHOW_DEACTIVATED") &&
+                ((AbsenceManager)Session["_mgr"]).GetUserSettings(((AbsenceManager)Session["_mgr"]).LoggedUser.ID, "UM4_ShowDeactivatedUsers").ToLower() == "true")
             {
                 filter = 2;
             }
@@ -83,9 +83,9 @@ namespace UM4WebModul.Controllers
 
             // The invariant-culture copy gives the view a fixed short-date form (MM/dd/yyyy)
             // independent of the server culture, unlike the display string above.
-            string dateStart = dtmStart.ToString("d", CultureInfo.InvariantCulture); ;
+            string dpStart = dtmStart.ToString("d", CultureInfo.InvariantCulture); ;
 
-            TempData["dpStart"] = dateStart;
+            TempData["dpStart"] = dpStart;
 
             if (collection["UnitSelect"] != null)
                 TempData["selectedUnit"] = collection["UnitSelect"];
