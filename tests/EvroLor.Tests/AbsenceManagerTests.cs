@@ -89,7 +89,7 @@ INSERT INTO custom_field (id, type_id, name, udf_class, is_mandatory, list_of_va
             // das erste Passwort aus schema.sql
             mgr.Login(new ManuellLoginAkkreditiv { Name = "ADMIN", Passwort = "admin" });
             Assert.True(mgr.LoggedUser.Authenticated);
-            Assert.Equal(0UL, mgr.LoggedUser.ID);
+            Assert.Equal(GlobalConstants.ADMIN_ID, mgr.LoggedUser.ID);
             Assert.Equal("Firma", mgr.AuthOrgUnits.Single().Name);
             Assert.Equal(4, mgr.AuthOrgUnits.FlattenTree(true).Count);
         }

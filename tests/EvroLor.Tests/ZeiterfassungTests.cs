@@ -289,7 +289,7 @@ namespace EvroLor.Tests
         [Fact]
         public void LinkedObjectForDBDataRebuildsEachType()
         {
-            Assert.Equal(MessageLinkedObjectType.None, MessageLinkedObject.ForDBData(0, 5, When, 3).Type);
+            Assert.Equal(MessageLinkedObjectType.None, MessageLinkedObject.ForDBData((int)MessageLinkedObjectType.None, 5, When, 3).Type);
 
             var action = MessageLinkedObject.ForDBData((int)MessageLinkedObjectType.StampAction, 5, null, null);
             Assert.Equal(MessageLinkedObjectType.StampAction, action.Type);
