@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Web.Mvc;
 using EvroLor.AbsenceManagement;
-using EvroLor.UserManagement;
 using EvroLor.Utils;
 using Evrolor.Common;
 using log4net;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using log4net;
-using EvroLor.UserManagement;
 using EvroLor.AbsenceManagement;
 using EvroLor.Utils;
 using Resources;
